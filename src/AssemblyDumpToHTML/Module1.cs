@@ -2,6 +2,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System;
 using System.IO;
+using System.Net;
 
 namespace ConsoleApplication1
 {
@@ -14,7 +15,7 @@ namespace ConsoleApplication1
             string[] cmdArgs;
             string inLine;
             string outLine;
-            StreamReader fileIn;
+            StreamReader fileIn = null;
 
             bool EOAss = false;
 
@@ -27,11 +28,11 @@ namespace ConsoleApplication1
                 ProjectData.EndApp();
             }
 
-            fileIn = new StreamReader(cmdArgs[1]);
-            var fileOut = new StreamWriter(cmdArgs[2]);
+            StreamWriter fileOut = null;
 
             try
             {
+                fileOut = new StreamWriter(cmdArgs[2]);
                 writeHTMLHeader(fileOut);
             }
             catch (Exception ex)
@@ -44,6 +45,7 @@ namespace ConsoleApplication1
             }
             try
             {
+                fileIn = new StreamReader(cmdArgs[1]);
                 Console.WriteLine("Converting assembly listing to HTML...");
                 Console.WriteLine(" Input: " + cmdArgs[1]);
                 Console.WriteLine("Output: " + cmdArgs[2]);
@@ -92,7 +94,7 @@ namespace ConsoleApplication1
                         }
 
 
-                        outLine += Strings.Mid(inLine, scan, 1);
+                        outLine += WebUtility.HtmlEncode(Strings.Mid(inLine, scan, 1));
                     }
 
                     inAComment = false;
@@ -118,7 +120,7 @@ namespace ConsoleApplication1
             {
                 Console.Write("Done.");
                 writeHTMLFooter(fileOut);
-                fileIn.Close();
+                fileIn?.Close();
                 fileOut.Close();
             }
         }

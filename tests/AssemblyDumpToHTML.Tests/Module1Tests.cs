@@ -32,7 +32,7 @@ namespace ConsoleApplication1.Tests
         public void ListingLinesGetEachFieldInItsSpan()
         {
             string page = Convert(
-                "0001  A000 0200 START   LI   R0,>1234   ; load",
+                "0001  A000 0200 START   LI   R0,>1234   ; a<b & c",
                 "0002  A004 C801         MOV  R1,@>8300",
                 "0003  ; comment from column 7 on");
 
@@ -41,8 +41,8 @@ namespace ConsoleApplication1.Tests
             Assert.Contains(".rem {color: #666666; font-style: italic; }", page);
             Assert.EndsWith("</pre></body></html>" + Environment.NewLine, page);
             Assert.Contains("<span class='lin'>0001  </span><span class='hex'>A000 0200</span><span class='lab'> START   </span>"
-                + "<span class='ins'>LI   R0,>1234   </span><span class='rem'>; load</span>", page);
-            Assert.Contains("<span class='ins'>MOV  R1,@>8300</span>", page);
+                + "<span class='ins'>LI   R0,&gt;1234   </span><span class='rem'>; a&lt;b &amp; c</span>", page);
+            Assert.Contains("<span class='ins'>MOV  R1,@&gt;8300</span>", page);
             Assert.Contains("<span class='lin'>0003  </span><span class='rem'>; comment from column 7 on</span>" + Environment.NewLine, page);
         }
 
@@ -52,11 +52,11 @@ namespace ConsoleApplication1.Tests
             string page = Convert(
                 "0001  A000 0200 START   LI   R0,>1234",
                 "Assembly Complete - 0 errors",
-                "START   A000 ; symbol");
+                "START   A000 ; <symbol>");
 
-            Assert.Contains("<span class='ins'>LI   R0,>1234</span>", page);
+            Assert.Contains("<span class='ins'>LI   R0,&gt;1234</span>", page);
             Assert.Contains(Environment.NewLine + "Assembly Complete - 0 errors" + Environment.NewLine
-                + "START   A000 ; symbol" + Environment.NewLine + "</pre>", page);
+                + "START   A000 ; &lt;symbol&gt;" + Environment.NewLine + "</pre>", page);
         }
 
         [Fact]
@@ -67,6 +67,16 @@ namespace ConsoleApplication1.Tests
 
             Assert.Contains("Usage: assemblydumptohtml.exe <input> <output>", Run(input));
             Assert.Single(Directory.GetFiles(folder));
+        }
+
+        [Fact]
+        public void MissingInputOrOutputFolderPrintsItsError()
+        {
+            string folder = Directory.CreateTempSubdirectory().FullName, input = Path.Combine(folder, "listing.lst");
+            File.WriteAllText(input, "0001  A000 0200 START   LI   R0,>1234");
+
+            Assert.Contains("Error - Can't read input file", Run(Path.Combine(folder, "missing.lst"), Path.Combine(folder, "out.html")));
+            Assert.Contains("Error - cannot write to output file. Aborted", Run(input, Path.Combine(folder, "missing", "out.html")));
         }
     }
 }
