@@ -38,7 +38,6 @@ namespace ConsoleApplication1
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exception = ex;
                 Console.WriteLine("Error - cannot write to output file. Aborted");
                 ProjectData.EndApp();
                 ProjectData.ClearProjectError();
@@ -60,10 +59,7 @@ namespace ConsoleApplication1
                         EOAss = true;
                     }
 
-                    int scanStart = 1;
-                    int scanEnd = Strings.Len(inLine);
-
-                    for (int scan = scanStart, loopTo = scanEnd; scan <= loopTo; scan++)
+                    for (int scan = 1; scan <= Strings.Len(inLine); scan++)
                     {
                         if (!EOAss)
                         {
