@@ -155,11 +155,11 @@ namespace ConsoleApplication1
             }
         }
 
-        public static void beginLineNumbers(ref string outline)
+        public static void beginLineNumbers(ref string outLine)
         {
             if (!inAComment)
             {
-                outline += "<span class='lin'>";
+                outLine += "<span class='lin'>";
             }
         }
 
